@@ -22,7 +22,7 @@ namespace uk.org.elrara.todolistppc
         public static string GetApplicationPath()
         {
             string strPath = null;
-            strPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            strPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             return strPath;
         }
 

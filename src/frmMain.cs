@@ -6,6 +6,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using Microsoft.WindowsCE.Forms;
+using uk.org.elrara.common;
 
 
 namespace uk.org.elrara.todolistppc
