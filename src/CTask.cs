@@ -364,11 +364,11 @@ namespace uk.org.elrara.todolistppc
 					}
 				}
 
-				if (xndTask.Attributes.GetNamedItem("COLOUR") != null)
+				if (xndTask.Attributes.GetNamedItem("COLOR") != null)
 				{
-					if (xndTask.Attributes.GetNamedItem("COLOUR").InnerText.Length >0)
+					if (xndTask.Attributes.GetNamedItem("COLOR").InnerText.Length >0)
 					{
-						Colour = Convert.ToInt64(xndTask.Attributes.GetNamedItem("COLOUR").InnerText);
+						Colour = Convert.ToInt64(xndTask.Attributes.GetNamedItem("COLOR").InnerText);
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("COMMENTS") != null)
@@ -505,18 +505,18 @@ namespace uk.org.elrara.todolistppc
 						Status = xndTask.Attributes.GetNamedItem("STATUS").InnerText;
 					}
 				}
-				if (xndTask.Attributes.GetNamedItem("TEXTCOLOUR") != null)
+				if (xndTask.Attributes.GetNamedItem("TEXTCOLOR") != null)
 				{
-					if (xndTask.Attributes.GetNamedItem("TEXTCOLOUR").InnerText.Length >0)
+					if (xndTask.Attributes.GetNamedItem("TEXTCOLOR").InnerText.Length >0)
 					{
-						TextColour = xndTask.Attributes.GetNamedItem("TEXTCOLOUR").InnerText;
+						TextColour = xndTask.Attributes.GetNamedItem("TEXTCOLOR").InnerText;
 					}
 				}
-				if (xndTask.Attributes.GetNamedItem("TEXTWEBCOLOUR") != null)
+				if (xndTask.Attributes.GetNamedItem("TEXTWEBCOLOR") != null)
 				{
-					if (xndTask.Attributes.GetNamedItem("TEXTWEBCOLOUR").InnerText.Length >0)
+					if (xndTask.Attributes.GetNamedItem("TEXTWEBCOLOR").InnerText.Length >0)
 					{
-						TextWebColour = xndTask.Attributes.GetNamedItem("TEXTWEBCOLOUR").InnerText;
+						TextWebColour = xndTask.Attributes.GetNamedItem("TEXTWEBCOLOR").InnerText;
 					}
 				}
 
@@ -541,11 +541,11 @@ namespace uk.org.elrara.todolistppc
 						VersionStr = xndTask.Attributes.GetNamedItem("VERSION").InnerText;
 					}
 				}
-				if (xndTask.Attributes.GetNamedItem("WEBCOLOUR") != null)
+				if (xndTask.Attributes.GetNamedItem("WEBCOLOR") != null)
 				{
-					if (xndTask.Attributes.GetNamedItem("WEBCOLOUR").InnerText.Length >0)
+					if (xndTask.Attributes.GetNamedItem("WEBCOLOR").InnerText.Length >0)
 					{
-						WebColour = xndTask.Attributes.GetNamedItem("WEBCOLOUR").InnerText;
+						WebColour = xndTask.Attributes.GetNamedItem("WEBCOLOR").InnerText;
 					}
 				}
 
