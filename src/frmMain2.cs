@@ -43,6 +43,10 @@ namespace uk.org.elrara.todolistppc
 		private System.Windows.Forms.MenuItem mnuNewTask;
 		private System.Windows.Forms.SaveFileDialog m_saveFileDialog;
 		private System.Windows.Forms.ContextMenu m_mnuCntxt;
+		private System.Windows.Forms.MenuItem m_mnuCntxtDetails;
+		private System.Windows.Forms.MenuItem m_mnuCntxtRefresh;
+		private System.Windows.Forms.MenuItem m_mnuCntxtNewChild;
+		private System.Windows.Forms.MenuItem m_mnuCntxtDelete;
 		private System.Windows.Forms.TabControl tabCtrlDetails;
 		private System.Windows.Forms.TabPage tabPgDetails2;
 		private System.Windows.Forms.TabPage tabPgDates;
@@ -186,6 +190,10 @@ namespace uk.org.elrara.todolistppc
 			this.tabPgDetails2 = new System.Windows.Forms.TabPage();
 			this.txtTitle = new System.Windows.Forms.TextBox();
 			this.m_mnuCntxt = new System.Windows.Forms.ContextMenu();
+			this.m_mnuCntxtDetails = new System.Windows.Forms.MenuItem();
+			this.m_mnuCntxtRefresh = new System.Windows.Forms.MenuItem();
+			this.m_mnuCntxtNewChild = new System.Windows.Forms.MenuItem();
+			this.m_mnuCntxtDelete = new System.Windows.Forms.MenuItem();
 			this.m_lblName = new System.Windows.Forms.Label();
 			this.txtAllocatedTo = new System.Windows.Forms.TextBox();
 			this.txtTimeEstimate = new System.Windows.Forms.TextBox();
@@ -339,6 +347,33 @@ namespace uk.org.elrara.todolistppc
 			this.mnuHelpAbout.Text = "About";
 			this.mnuHelpAbout.Click += new System.EventHandler(this.mnuHelpAbout_Click);
 			// 
+			// m_mnuCntxt
+			// 
+			this.m_mnuCntxt.MenuItems.Add(this.m_mnuCntxtDetails);
+			this.m_mnuCntxt.MenuItems.Add(this.m_mnuCntxtRefresh);
+			this.m_mnuCntxt.MenuItems.Add(this.m_mnuCntxtNewChild);
+			this.m_mnuCntxt.MenuItems.Add(this.m_mnuCntxtDelete);
+			// 
+			// m_mnuCntxtDetails
+			// 
+			this.m_mnuCntxtDetails.Text = "Details";
+			this.m_mnuCntxtDetails.Click += new System.EventHandler(this.mnuViewDetails_Click);
+			// 
+			// m_mnuCntxtRefresh
+			// 
+			this.m_mnuCntxtRefresh.Text = "Refresh";
+			this.m_mnuCntxtRefresh.Click += new System.EventHandler(this.mnuViewRefresh_Click);
+			// 
+			// m_mnuCntxtNewChild
+			// 
+			this.m_mnuCntxtNewChild.Text = "New Child";
+			this.m_mnuCntxtNewChild.Click += new System.EventHandler(this.m_mnuCntxtNewChild_Click);
+			// 
+			// m_mnuCntxtDelete
+			// 
+			this.m_mnuCntxtDelete.Text = "Delete";
+			this.m_mnuCntxtDelete.Click += new System.EventHandler(this.m_mnuCntxtDelete_Click);
+			// 
 			// tabCtrlMain
 			// 
 			this.tabCtrlMain.Controls.Add(this.tabPgItems);
@@ -370,6 +405,9 @@ namespace uk.org.elrara.todolistppc
 			// m_tvTodoList
 			// 
 			this.m_tvTodoList.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+			this.m_tvTodoList.CheckBoxes = true;
+			this.m_tvTodoList.ContextMenu = this.m_mnuCntxt;
+			this.m_tvTodoList.ImageList = this.imglstTodo;
 			this.m_tvTodoList.Location = new System.Drawing.Point(0, 23);
 			this.m_tvTodoList.Name = "m_tvTodoList";
 			this.m_tvTodoList.Size = new System.Drawing.Size(240, 222);
@@ -670,6 +708,7 @@ namespace uk.org.elrara.todolistppc
 			this.Menu = this.m_mnuMain;
 			this.Name = "frmMain2";
 			this.Text = "ToDoListPPC";
+			this.Load += new System.EventHandler(this.frmMain2_Load);
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmMain2_Closing);
 			this.tabCtrlMain.ResumeLayout(false);
 			this.tabPgItems.ResumeLayout(false);
@@ -736,8 +775,18 @@ namespace uk.org.elrara.todolistppc
 		}
 		#endregion
 		#region mnuToolsClose_Click
+		/// <summary>
+		/// Offers to save pending edits, as closing the window does, then empties the tree and
+		/// forgets the file, so that the next start opens no list.
+		/// </summary>
 		private void mnuToolsClose_Click(object sender, System.EventArgs e)
 		{
+			frmMain2_Closing(sender, new CancelEventArgs());
+			m_tvTodoList.Nodes.Clear();
+			m_strFile = "";
+			m_tbxProjectName.Text = "";
+			SetPref("LastOpenedFile", m_strFile);
+			DataChanged = false;
 		}
 		#endregion
 		#region mnuToolsSave_Click
@@ -805,6 +854,7 @@ namespace uk.org.elrara.todolistppc
 		#region mnuViewDetails_Click
 		private void mnuViewDetails_Click(object sender, System.EventArgs e)
 		{
+			tabCtrlMain.SelectedTab = tabPgDetails;
 		}
 		#endregion
 		#region mnuViewRefresh_Click 
@@ -815,6 +865,34 @@ namespace uk.org.elrara.todolistppc
 		#endregion
 		#region mnuNewTask_Click
 		private void mnuNewTask_Click(object sender, System.EventArgs e)
+		{
+			AddNewTask(m_tvTodoList.Nodes);
+		}
+		#endregion
+		#region m_mnuCntxtNewChild_Click
+		private void m_mnuCntxtNewChild_Click(object sender, System.EventArgs e)
+		{
+			TodoListTreeNode selectedNode = m_tvTodoList.SelectedNode as TodoListTreeNode;
+			if (selectedNode == null)
+				return;
+			AddNewTask(selectedNode.Nodes);
+		}
+		#endregion
+		#region m_mnuCntxtDelete_Click
+		/// <summary>
+		/// Removes the selected task with its subtasks.
+		/// </summary>
+		private void m_mnuCntxtDelete_Click(object sender, System.EventArgs e)
+		{
+			TodoListTreeNode selectedNode = m_tvTodoList.SelectedNode as TodoListTreeNode;
+			if (selectedNode == null)
+				return;
+			selectedNode.Remove();
+			DataChanged = true;
+		}
+		#endregion
+		#region AddNewTask
+		private void AddNewTask(TreeNodeCollection pNodes)
 		{
 			CTask _newTask = new CTask();
 			// Post-increment: the new task takes the current NEXTUNIQUEID, and the stored next ID
@@ -827,8 +905,8 @@ namespace uk.org.elrara.todolistppc
             _treeNode.TaskId = _newTask.TaskId;
 
 			this.DataChanged = true;
-			// New tasks are always added at the top level, after any existing nodes.
-			m_tvTodoList.Nodes.Add(_treeNode);
+			// New tasks are added after any existing nodes.
+			pNodes.Add(_treeNode);
 		}
 		#endregion
 		#endregion
@@ -932,7 +1010,12 @@ namespace uk.org.elrara.todolistppc
 		#region txtAllocatedTo_TextChanged
 		private void txtAllocatedTo_TextChanged(object sender, System.EventArgs e)
 		{
+			TodoListTreeNode selectedNode = m_tvTodoList.SelectedNode as TodoListTreeNode;
+			if (selectedNode == null)
+				return;
+			selectedNode.Task.AllocatedTo = txtAllocatedTo.Text;
 
+			DataChanged = true;
 		}
 		#endregion
 		#region m_tbxPercentComplete_TextChanged
@@ -1085,6 +1168,23 @@ namespace uk.org.elrara.todolistppc
 		}
 		#endregion
 
+		#region frmMain2_Load
+		/// <summary>
+		/// Opens the list last opened, when that file still exists.
+		/// </summary>
+		private void frmMain2_Load(object sender, System.EventArgs e)
+		{
+			m_bStarting = false;
+			m_strFile = GetPref("LastOpenedFile");
+			if (System.IO.File.Exists(m_strFile))
+			{
+				LoadingData = true;
+				DataChanged = false;
+				FillTree();
+				LoadingData = false;
+			}
+		}
+		#endregion
 		#region frmMain2_Closing
 		/// <summary>
 		/// The close is never cancelled: answering No exits without saving.
