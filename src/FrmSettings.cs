@@ -122,14 +122,37 @@ namespace uk.org.elrara.todolistppc
 		}
 		#endregion
 
+		/// <summary>
+		/// Hands the chosen size back through Font.
+		/// </summary>
 		private void m_btnSave_Click(object sender, EventArgs e)
 		{
-			
+			if (m_cmbFontSize.SelectedIndex >= 0)
+			{
+				Font = new System.Drawing.Font(m_Font.FontFamily, FontSize((string)m_cmbFontSize.SelectedItem), m_Font.Style);
+			}
+			m_drResult = DialogResult.OK;
+			Close();
 		}
 
+		/// <summary>
+		/// Shows the entry for the font's current size.
+		/// </summary>
 		private void FrmSettings_Load(object sender, EventArgs e)
 		{
-			
+			foreach (string _sSize in m_cmbFontSize.Items)
+			{
+				if (FontSize(_sSize) == m_Font.Size)
+					m_cmbFontSize.SelectedItem = _sSize;
+			}
+		}
+
+		/// <summary>
+		/// The point size at the end of an entry, for example 12 for "Large - 12".
+		/// </summary>
+		private static float FontSize(string psEntry)
+		{
+			return Convert.ToSingle(psEntry.Substring(psEntry.LastIndexOf(' ') + 1));
 		}
 
 		private void FrmSettings_Resize(object sender, EventArgs e)

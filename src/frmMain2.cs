@@ -3,6 +3,8 @@ namespace uk.org.elrara.todolistppc
 	using System;
 	using System.Drawing;
 	using System.Collections;
+	using System.Collections.Generic;
+	using System.Linq;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Xml;
@@ -31,6 +33,7 @@ namespace uk.org.elrara.todolistppc
 		private System.Windows.Forms.MenuItem menuItem8;
 		private System.Windows.Forms.MenuItem mnuToolsSave;
 		private System.Windows.Forms.MenuItem mnuToolsSaveAs;
+		private System.Windows.Forms.MenuItem mnuToolsSettings;
 		private System.Windows.Forms.MenuItem menuItem11;
 		private System.Windows.Forms.MenuItem mnuToolsExit;
 		private System.Windows.Forms.MenuItem mnuViewAll;
@@ -167,6 +170,7 @@ namespace uk.org.elrara.todolistppc
 			this.menuItem8 = new System.Windows.Forms.MenuItem();
 			this.mnuToolsSave = new System.Windows.Forms.MenuItem();
 			this.mnuToolsSaveAs = new System.Windows.Forms.MenuItem();
+			this.mnuToolsSettings = new System.Windows.Forms.MenuItem();
 			this.menuItem11 = new System.Windows.Forms.MenuItem();
 			this.mnuToolsExit = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
@@ -246,6 +250,7 @@ namespace uk.org.elrara.todolistppc
 			this.mnuTools.MenuItems.Add(this.menuItem8);
 			this.mnuTools.MenuItems.Add(this.mnuToolsSave);
 			this.mnuTools.MenuItems.Add(this.mnuToolsSaveAs);
+			this.mnuTools.MenuItems.Add(this.mnuToolsSettings);
 			this.mnuTools.MenuItems.Add(this.menuItem11);
 			this.mnuTools.MenuItems.Add(this.mnuToolsExit);
 			this.mnuTools.Text = "Tools";
@@ -273,6 +278,11 @@ namespace uk.org.elrara.todolistppc
 			// 
 			this.mnuToolsSaveAs.Text = "Save As...";
 			this.mnuToolsSaveAs.Click += new System.EventHandler(this.mnuToolsSaveAs_Click);
+			// 
+			// mnuToolsSettings
+			// 
+			this.mnuToolsSettings.Text = "Settings";
+			this.mnuToolsSettings.Click += new System.EventHandler(this.mnuToolsSettings_Click);
 			// 
 			// menuItem11
 			// 
@@ -653,6 +663,7 @@ namespace uk.org.elrara.todolistppc
 			this.m_cmbSortBy.Name = "m_cmbSortBy";
 			this.m_cmbSortBy.Size = new System.Drawing.Size(164, 22);
 			this.m_cmbSortBy.TabIndex = 6;
+			this.m_cmbSortBy.SelectedIndexChanged += new System.EventHandler(this.m_cmbSortBy_SelectedIndexChanged);
 			// 
 			// m_cmbSortDirection
 			// 
@@ -662,6 +673,7 @@ namespace uk.org.elrara.todolistppc
 			this.m_cmbSortDirection.Name = "m_cmbSortDirection";
 			this.m_cmbSortDirection.Size = new System.Drawing.Size(164, 22);
 			this.m_cmbSortDirection.TabIndex = 7;
+			this.m_cmbSortDirection.SelectedIndexChanged += new System.EventHandler(this.m_cmbSortDirection_SelectedIndexChanged);
 			// 
 			// m_lblSortDirection
 			// 
@@ -806,6 +818,25 @@ namespace uk.org.elrara.todolistppc
 		{
 			DataChanged = true;
 			SaveAs();
+		}
+		#endregion
+		#region mnuToolsSettings_Click
+		/// <summary>
+		/// After Save in the settings, the tree shows the chosen font size, which is kept for the
+		/// next start.
+		/// </summary>
+		private void mnuToolsSettings_Click(object sender, System.EventArgs e)
+		{
+			using( FrmSettings _frmSettings = new FrmSettings(m_Font, Height) )
+			{
+				_frmSettings.ShowDialog();
+				if (_frmSettings.GetDialogResult == DialogResult.OK)
+				{
+					m_Font = _frmSettings.Font;
+					m_tvTodoList.Font = m_Font;
+					SetPref("FontSize", m_Font.Size.ToString());
+				}
+			}
 		}
 		#endregion
 		#region mnuToolsExit_Click
@@ -1097,13 +1128,55 @@ namespace uk.org.elrara.todolistppc
 		}
 		#endregion
 		#region m_cmbSortBy_SelectedIndexChanged
+		/// <summary>
+		/// Re-orders every level of the tree by the chosen field; nothing is re-ordered until a
+		/// field is chosen.
+		/// </summary>
 		private void m_cmbSortBy_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			if (m_cmbSortBy.SelectedIndex >= 0)
+				SortNodes(m_tvTodoList.Nodes);
+			DataChanged = true;
 		}
 		#endregion
 		#region m_cmbSortDirection_SelectedIndexChanged
 		private void m_cmbSortDirection_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			m_cmbSortBy_SelectedIndexChanged(sender, e);
+		}
+		#endregion
+		#region SortNodes
+		/// <summary>
+		/// Sorts these nodes and all below them, ascending unless Decending is chosen. Tasks that
+		/// compare equal keep their order.
+		/// </summary>
+		private void SortNodes(TreeNodeCollection pNodes)
+		{
+			TodoListTreeNode[] _nodes = new TodoListTreeNode[pNodes.Count];
+			pNodes.CopyTo(_nodes, 0);
+			IEnumerable<TodoListTreeNode> _sorted = (m_cmbSortDirection.SelectedIndex == 1) ? _nodes.OrderByDescending(SortKey) : _nodes.OrderBy(SortKey);
+			pNodes.Clear();
+			foreach (TodoListTreeNode _node in _sorted)
+			{
+				pNodes.Add(_node);
+				SortNodes(_node.Nodes);
+			}
+		}
+		#endregion
+		#region SortKey
+		/// <summary>
+		/// The task's field for the Sort By choice: Task Id, Title, Status, Priority, Percent Complete.
+		/// </summary>
+		private IComparable SortKey(TodoListTreeNode pNode)
+		{
+			switch (m_cmbSortBy.SelectedIndex)
+			{
+				case 1: return pNode.Task.Title;
+				case 2: return pNode.Task.Status;
+				case 3: return pNode.Task.Priority;
+				case 4: return pNode.Task.PercentComplete;
+				default: return pNode.Task.TaskId;
+			}
 		}
 		#endregion
 		#endregion
@@ -1175,6 +1248,11 @@ namespace uk.org.elrara.todolistppc
 		private void frmMain2_Load(object sender, System.EventArgs e)
 		{
 			m_bStarting = false;
+			if (GetPref("FontSize") != "")
+			{
+				m_Font = new System.Drawing.Font(m_Font.FontFamily, Convert.ToSingle(GetPref("FontSize")), m_Font.Style);
+				m_tvTodoList.Font = m_Font;
+			}
 			m_strFile = GetPref("LastOpenedFile");
 			if (System.IO.File.Exists(m_strFile))
 			{
