@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using uk.org.elrara.todolistppc;
@@ -41,6 +42,7 @@ namespace ToDoListPPC.Tests
 			finally
 			{
 				TestHelper.Close(form);
+				File.Delete(file);
 			}
 		}
 
