@@ -1248,9 +1248,10 @@ namespace uk.org.elrara.todolistppc
 		private void frmMain2_Load(object sender, System.EventArgs e)
 		{
 			m_bStarting = false;
-			if (GetPref("FontSize") != "")
+			string _sFontSize = GetPref("FontSize");
+			if (_sFontSize != "")
 			{
-				m_Font = new System.Drawing.Font(m_Font.FontFamily, Convert.ToSingle(GetPref("FontSize")), m_Font.Style);
+				m_Font = new System.Drawing.Font(m_Font.FontFamily, Convert.ToSingle(_sFontSize), m_Font.Style);
 				m_tvTodoList.Font = m_Font;
 			}
 			m_strFile = GetPref("LastOpenedFile");
