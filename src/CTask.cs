@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace uk.org.elrara.todolistppc
@@ -19,7 +20,7 @@ namespace uk.org.elrara.todolistppc
 		private short m_iPercentComplete = 0;
 		/// <summary>
 		/// These defaults are what writeToXml emits when the file supplied no value. PRIORITY and
-		/// TIMESPENT are always written, so a task read without them is saved with 5.
+		/// TIMESPENT are always written, so a task read without them is saved with 5 and 0.
 		/// </summary>
 		private short m_iPriority = 5;
 		private Int64 m_iPriorityColour = 5;
@@ -27,7 +28,7 @@ namespace uk.org.elrara.todolistppc
 		private short m_iRisk = 5;
 		private short m_iTaskId = 0;
 		private short m_iTimeEstimate = 5;
-		private Decimal m_dTimeSpent = 5;
+		private Decimal m_dTimeSpent = 0;
 		private float m_sngHoursEst = 0;
 		private string m_strAllocatedBy = null;
 		private string m_strAllocatedTo = null;
@@ -386,11 +387,18 @@ namespace uk.org.elrara.todolistppc
 						CommentsType = xndTask.Attributes.GetNamedItem("COMMENTSTYPE").InnerText;
 					}
 				}
+				if (xndTask.Attributes.GetNamedItem("CREATEDBY") != null)
+				{
+					if (xndTask.Attributes.GetNamedItem("CREATEDBY").InnerText.Length >0)
+					{
+						CreatedBy = xndTask.Attributes.GetNamedItem("CREATEDBY").InnerText;
+					}
+				}
 				if (xndTask.Attributes.GetNamedItem("CREATIONDATE") != null)
 				{
 					if (xndTask.Attributes.GetNamedItem("CREATIONDATE").InnerText.Length >0)
 					{
-						CreationDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("CREATIONDATE").InnerText));
+						CreationDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("CREATIONDATE").InnerText, CultureInfo.InvariantCulture));
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("CUSTOMCOMMENTS") != null)
@@ -404,14 +412,14 @@ namespace uk.org.elrara.todolistppc
 				{
 					if (xndTask.Attributes.GetNamedItem("DUEDATE").InnerText.Length >0)
 					{
-						DueDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("DUEDATE").InnerText));
+						DueDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("DUEDATE").InnerText, CultureInfo.InvariantCulture));
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("DONEDATE") != null)
 				{
 					if (xndTask.Attributes.GetNamedItem("DONEDATE").InnerText.Length >0)
 					{
-						DoneDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("DONEDATE").InnerText));
+						DoneDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("DONEDATE").InnerText, CultureInfo.InvariantCulture));
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("FILEREFPATH") != null)
@@ -436,9 +444,10 @@ namespace uk.org.elrara.todolistppc
 					{
 					}
 				}
-				// TITLE is read without a presence check. When it is absent, the null lookup
-				// throws and the remaining attributes from PERCENTDONE onward are skipped.
-				Title = xndTask.Attributes.GetNamedItem("TITLE").InnerText;
+				if (xndTask.Attributes.GetNamedItem("TITLE") != null)
+				{
+					Title = xndTask.Attributes.GetNamedItem("TITLE").InnerText;
+				}
 				if (xndTask.Attributes.GetNamedItem("PERCENTDONE") != null)
 				{
 					if (xndTask.Attributes.GetNamedItem("PERCENTDONE").InnerText.Length >0)
@@ -453,6 +462,13 @@ namespace uk.org.elrara.todolistppc
 					if (xndTask.Attributes.GetNamedItem("PERSON").InnerText.Length >0)
 					{
 						AllocatedTo = xndTask.Attributes.GetNamedItem("PERSON").InnerText;
+					}
+				}
+				if (xndTask.Attributes.GetNamedItem("PERSON1") != null)
+				{
+					if (xndTask.Attributes.GetNamedItem("PERSON1").InnerText.Length >0)
+					{
+						AllocatedTo1 = xndTask.Attributes.GetNamedItem("PERSON1").InnerText;
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("POS") != null)
@@ -495,7 +511,7 @@ namespace uk.org.elrara.todolistppc
 				{
 					if (xndTask.Attributes.GetNamedItem("STARTDATE").InnerText.Length >0)
 					{
-						StartDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("STARTDATE").InnerText));
+						StartDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(xndTask.Attributes.GetNamedItem("STARTDATE").InnerText, CultureInfo.InvariantCulture));
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("STATUS") != null)
@@ -524,14 +540,28 @@ namespace uk.org.elrara.todolistppc
 				{
 					if (xndTask.Attributes.GetNamedItem("TIMEESTIMATE").InnerText.Length >0)
 					{
-						HoursEst = Convert.ToSingle(xndTask.Attributes.GetNamedItem("TIMEESTIMATE").InnerText);
+						HoursEst = Convert.ToSingle(xndTask.Attributes.GetNamedItem("TIMEESTIMATE").InnerText, CultureInfo.InvariantCulture);
+					}
+				}
+				if (xndTask.Attributes.GetNamedItem("TIMEESPENTUNITS") != null)
+				{
+					if (xndTask.Attributes.GetNamedItem("TIMEESPENTUNITS").InnerText.Length >0)
+					{
+						TimeESpentUnits = xndTask.Attributes.GetNamedItem("TIMEESPENTUNITS").InnerText;
+					}
+				}
+				if (xndTask.Attributes.GetNamedItem("TIMEESTUNITS") != null)
+				{
+					if (xndTask.Attributes.GetNamedItem("TIMEESTUNITS").InnerText.Length >0)
+					{
+						TimeEstUnits = xndTask.Attributes.GetNamedItem("TIMEESTUNITS").InnerText;
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("TIMESPENT") != null)
 				{
 					if (xndTask.Attributes.GetNamedItem("TIMESPENT").InnerText.Length >0)
 					{
-						TimeSpent = Convert.ToDecimal(xndTask.Attributes.GetNamedItem("TIMESPENT").InnerText);
+						TimeSpent = Convert.ToDecimal(xndTask.Attributes.GetNamedItem("TIMESPENT").InnerText, CultureInfo.InvariantCulture);
 					}
 				}
 				if (xndTask.Attributes.GetNamedItem("VERSION") != null)
@@ -577,7 +607,7 @@ namespace uk.org.elrara.todolistppc
 			// value it reads.
 			DateTime dtNow = System.DateTime.Now;
 			xmlWriter.WriteAttributeString("","LASTMODSTRING","", dtNow.ToString("yyyy-MM-dd"));
-			xmlWriter.WriteAttributeString("","LASTMOD","", CommonFunctions.DateTimeToOleDate(dtNow).ToString());
+			xmlWriter.WriteAttributeString("","LASTMOD","", CommonFunctions.DateTimeToOleDate(dtNow).ToString(CultureInfo.InvariantCulture));
 
 			if (AllocatedBy != "" )
 			{
@@ -607,17 +637,17 @@ namespace uk.org.elrara.todolistppc
 			if (m_strCreationDate != null)
 			{
 				xmlWriter.WriteAttributeString("","CREATIONDATESTRING","", CreationDate.ToString("yyyy-MM-dd"));
-				xmlWriter.WriteAttributeString("","CREATIONDATE","", CommonFunctions.DateTimeToOleDate(CreationDate).ToString());
+				xmlWriter.WriteAttributeString("","CREATIONDATE","", CommonFunctions.DateTimeToOleDate(CreationDate).ToString(CultureInfo.InvariantCulture));
 			}
 			if (m_strDueDate != null)
 			{
 				xmlWriter.WriteAttributeString("","DUEDATESTRING","", DueDate.ToString("yyyy-MM-dd"));
-				xmlWriter.WriteAttributeString("","DUEDATE","", CommonFunctions.DateTimeToOleDate(DueDate).ToString());
+				xmlWriter.WriteAttributeString("","DUEDATE","", CommonFunctions.DateTimeToOleDate(DueDate).ToString(CultureInfo.InvariantCulture));
 			}
 			if (m_strDoneDate != null)
 			{
 				xmlWriter.WriteAttributeString("","DONEDATESTRING","", DoneDate.ToString("yyyy-MM-dd"));
-				xmlWriter.WriteAttributeString("","DONEDATE","", CommonFunctions.DateTimeToOleDate(DoneDate).ToString());
+				xmlWriter.WriteAttributeString("","DONEDATE","", CommonFunctions.DateTimeToOleDate(DoneDate).ToString(CultureInfo.InvariantCulture));
 			}
 
 			// PercentComplete is kept within 0..100, so this always writes it.
@@ -640,7 +670,7 @@ namespace uk.org.elrara.todolistppc
 			if (m_strStartDate != null)
 			{
 				xmlWriter.WriteAttributeString("","STARTDATESTRING","", StartDate.ToString("yyyy-MM-dd"));
-				xmlWriter.WriteAttributeString("","STARTDATE","", CommonFunctions.DateTimeToOleDate(StartDate).ToString()); 
+				xmlWriter.WriteAttributeString("","STARTDATE","", CommonFunctions.DateTimeToOleDate(StartDate).ToString(CultureInfo.InvariantCulture)); 
 			}
 			if (Status != null)
 			{
@@ -658,7 +688,7 @@ namespace uk.org.elrara.todolistppc
 
 			// Negative estimates are left out. Zero and positive ones are written.
 			if (HoursEst > -1)
-				xmlWriter.WriteAttributeString("","TIMEESTIMATE","", HoursEst.ToString());
+				xmlWriter.WriteAttributeString("","TIMEESTIMATE","", HoursEst.ToString(CultureInfo.InvariantCulture));
 
 			if (TimeESpentUnits != null)
 				xmlWriter.WriteAttributeString("","TIMEESPENTUNITS","", TimeESpentUnits);
@@ -666,7 +696,7 @@ namespace uk.org.elrara.todolistppc
 			if (TimeEstUnits != "")
 				xmlWriter.WriteAttributeString("","TIMEESTUNITS","", TimeEstUnits);
 
-			xmlWriter.WriteAttributeString("","TIMESPENT","", TimeSpent.ToString());
+			xmlWriter.WriteAttributeString("","TIMESPENT","", TimeSpent.ToString(CultureInfo.InvariantCulture));
 			xmlWriter.WriteAttributeString("","TITLE","", Title);
 
 			if (VersionStr != "")

@@ -91,14 +91,17 @@ namespace uk.org.elrara.todolistppc
         // Convert .NET DateTime to Julian date double
         public static string GregorianToJulian(DateTime dt)
         {
+	        // January and February count as months 13 and 14 of the year before.
+	        int year = dt.Month > 2 ? dt.Year : dt.Year - 1;
+	        int month = dt.Month > 2 ? dt.Month : dt.Month + 12;
 	        // Century corrections for the Gregorian calendar; dates before its adoption still get
 	        // them.
-	        double a = Math.Floor((double)(dt.Year/100));
+	        double a = Math.Floor((double)(year/100));
 	        double b = Math.Floor(a/4);
 	        double c = 2 - a + b;
 	        double d = dt.Day;
-	        double e = Math.Floor(365.25 * (dt.Year + 4716));
-	        double f = Math.Floor(30.6001 * (dt.Month + 1));
+	        double e = Math.Floor(365.25 * (year + 4716));
+	        double f = Math.Floor(30.6001 * (month + 1));
 	        double jd = c + d + e + f - 1524.5;
 
 	        // Returns text, while JulianToGregorian takes a double, so callers must parse between

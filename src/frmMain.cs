@@ -92,6 +92,11 @@ namespace uk.org.elrara.todolistppc
     /// tasks. SetViewFilter sets it.
     /// </summary>
     private int m_iLevel;
+    /// <summary>
+    /// Tasks the view filter hides, each with its parent node (null at the top) in Tag, so that a
+    /// save still writes them.
+    /// </summary>
+    private ArrayList m_alHiddenNodes = new ArrayList();
     private TodoListTreeNode m_SelectedNode = null;
     private CTask m_selectedTask = null;
     /// <summary>
@@ -812,6 +817,8 @@ namespace uk.org.elrara.todolistppc
 
       if (result == DialogResult.Yes)    // Carry on and load the data regardless
       {
+        // Filling the project name box is no edit.
+        LoadingData = true;
         try
         {
           XmlDocument xdTodo = new XmlDocument();
@@ -823,6 +830,7 @@ namespace uk.org.elrara.todolistppc
           // Empty tree
           m_tvTodoList.BeginUpdate();
           m_tvTodoList.Nodes.Clear();
+          m_alHiddenNodes.Clear();
 
           // Fill from xml
           if (xdTodo.GetElementsByTagName("TODOLIST").Count > 0)
@@ -856,7 +864,6 @@ namespace uk.org.elrara.todolistppc
 
           // Set font
           m_tvTodoList.Font = m_Font;
-          m_tvTodoList.EndUpdate();
         }
         catch
         {
@@ -871,6 +878,9 @@ namespace uk.org.elrara.todolistppc
           tnError.Expand();
 
         }
+        // Also after a failed load, so that the tree is drawn again.
+        m_tvTodoList.EndUpdate();
+        LoadingData = false;
       }
 
       // Mark complete based on percent complete
@@ -903,8 +913,8 @@ namespace uk.org.elrara.todolistppc
 
     /// <summary>
     /// Builds a tree node for a TASK element and its subtree. The node is added only if the view
-    /// filter allows it. A COMMENTS element instead sets the notes of its parent task. Other
-    /// element names are ignored.
+    /// filter allows it; otherwise it is kept aside in m_alHiddenNodes. A COMMENTS element instead
+    /// sets the notes of its parent task. Other element names are ignored.
     /// </summary>
     private void AppendTask(TodoListTreeNode tnParent, XmlNode xndTask)
     {
@@ -948,6 +958,11 @@ namespace uk.org.elrara.todolistppc
           {
             tnParent.Nodes.Add(tnTask);
           }
+        }
+        else
+        {
+          tnTask.Tag = tnParent;
+          m_alHiddenNodes.Add(tnTask);
         }
       }
       // process comments
@@ -1002,7 +1017,7 @@ namespace uk.org.elrara.todolistppc
       // Continue with the file dialog
       OpenFileDialog dlgOpen = new OpenFileDialog();
       dlgOpen.InitialDirectory = "" + Path.DirectorySeparatorChar;
-      dlgOpen.Filter = "Todolist files (*.xml,*.tdl)|*.xml,*.tdl|All files (*.*)|*.*";
+      dlgOpen.Filter = "Todolist files (*.xml,*.tdl)|*.xml;*.tdl|All files (*.*)|*.*";
       dlgOpen.FilterIndex = 1;
 
       if (dlgOpen.ShowDialog() == DialogResult.OK)
@@ -1021,9 +1036,6 @@ namespace uk.org.elrara.todolistppc
         // Restore processing data
         LoadingData = false;
       }
-
-      // Pending changes are cleared even if the dialog was cancelled.
-      DataChanged = false;
     }
 
     private void mnuListExit_Click(object sender, System.EventArgs e)
@@ -1075,6 +1087,8 @@ namespace uk.org.elrara.todolistppc
       if (tnTask.Task != null)
       {
         m_selectedTask = tnTask.Task;
+        // The details boxes' TextChanged handlers set DataChanged, but selecting is no edit.
+        bool bDataChanged = DataChanged;
 
         // Populate client window information
         if (m_selectedTask.Priority > 0)
@@ -1108,6 +1122,7 @@ namespace uk.org.elrara.todolistppc
         m_tbxDueDate.Text = m_selectedTask.DueDateStr;
         m_tbxCompletedDate.Text = m_selectedTask.DoneDateStr;
         txtNotes.Text = m_selectedTask.CommentsStr;
+        DataChanged = bDataChanged;
       }
     }
 
@@ -1309,12 +1324,13 @@ namespace uk.org.elrara.todolistppc
     }
 
     /// <summary>
-    /// Adds a new task under the selected node, taking the next unique id. A selected node is
-    /// required.
+    /// Adds a new task under the selected node, taking the next unique id. With no node selected
+    /// nothing is added.
     /// </summary>
     private void m_mnuCntxtNewChild_Click(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask newTask = new CTask();
       // Post-increment: the task takes the current id, and the counter moves on for the next task.
       newTask.TaskId = m_iNextUniqueID++;
@@ -1329,8 +1345,9 @@ namespace uk.org.elrara.todolistppc
     private void m_mnuCntxtDelete_Click(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      // Removes the node from the root collection of the tree.
-      m_tvTodoList.Nodes.Remove(task);
+      if (task == null) return;
+      // Removes the node from its parent, at any level of the tree.
+      task.Remove();
       DataChanged = true;
     }
 
@@ -1344,6 +1361,10 @@ namespace uk.org.elrara.todolistppc
       foreach (TodoListTreeNode tn in pNode.Nodes)
       {
         OutputNodes(pXmlWriter, tn);
+      }
+      foreach (TodoListTreeNode tn in m_alHiddenNodes)
+      {
+        if (tn.Tag == pNode) OutputNodes(pXmlWriter, tn);
       }
       task.endWriteToXml(pXmlWriter);
     }
@@ -1478,45 +1499,57 @@ namespace uk.org.elrara.todolistppc
         }
 
         XmlTextWriter xmlWriter = new XmlTextWriter(m_strFile, Encoding.UTF8);
-        xmlWriter.WriteStartDocument();
-
-        if (m_bEncrypt == true)
+        try
         {
-          writeOutEncryptedFile();
-        }
-        else
-        {
-          xmlWriter.WriteStartElement("TODOLIST");
-          xmlWriter.WriteAttributeString("", "FILEFORMAT", "", m_sFileFormat);
-          xmlWriter.WriteAttributeString("", "PROJECTNAME", "", m_sProjectName);
-          xmlWriter.WriteAttributeString("", "NEXTUNIQUEID", "", m_iNextUniqueID.ToString());
-          // Throws if FILEVERSION is not a whole number. Without a FILEVERSION attribute the start
-          // value is "1", so the first save writes "2".
-          int iFileVersion = Convert.ToInt32(m_sFileVersion);
-          iFileVersion++;
-          m_sFileVersion = iFileVersion.ToString();
-          xmlWriter.WriteAttributeString("", "FILEVERSION", "", m_sFileVersion);
-          // A date-only stamp, for example "2024-03-05". It is also shown in the project label.
-          m_sLastModified = System.DateTime.Now.ToString("yyyy-MM-dd");
-          xmlWriter.WriteAttributeString("", "LASTMODIFIED", "", m_sLastModified);
+          xmlWriter.WriteStartDocument();
 
-          // Only nodes in the tree are written. Tasks hidden by the current view filter are not in
-          // the tree, so they are left out of the saved file.
-          foreach (TodoListTreeNode tn in m_tvTodoList.Nodes)
+          if (m_bEncrypt == true)
           {
-            OutputNodes(xmlWriter, tn);
+            writeOutEncryptedFile();
           }
+          else
+          {
+            xmlWriter.WriteStartElement("TODOLIST");
+            xmlWriter.WriteAttributeString("", "FILEFORMAT", "", m_sFileFormat);
+            xmlWriter.WriteAttributeString("", "PROJECTNAME", "", m_sProjectName);
+            xmlWriter.WriteAttributeString("", "NEXTUNIQUEID", "", m_iNextUniqueID.ToString());
+            // Throws if FILEVERSION is not a whole number. Without a FILEVERSION attribute the start
+            // value is "1", so the first save writes "2".
+            int iFileVersion = Convert.ToInt32(m_sFileVersion);
+            iFileVersion++;
+            m_sFileVersion = iFileVersion.ToString();
+            xmlWriter.WriteAttributeString("", "FILEVERSION", "", m_sFileVersion);
+            // A date-only stamp, for example "2024-03-05". It is also shown in the project label.
+            m_sLastModified = System.DateTime.Now.ToString("yyyy-MM-dd");
+            xmlWriter.WriteAttributeString("", "LASTMODIFIED", "", m_sLastModified);
 
-          xmlWriter.WriteEndElement();    // Close root
-          xmlWriter.WriteEndDocument();   // Close doc
+            // Tasks hidden by the current view filter are not in the tree. They are written from
+            // m_alHiddenNodes, after the shown tasks of their level.
+            foreach (TodoListTreeNode tn in m_tvTodoList.Nodes)
+            {
+              OutputNodes(xmlWriter, tn);
+            }
+            foreach (TodoListTreeNode tn in m_alHiddenNodes)
+            {
+              if (tn.Tag == null) OutputNodes(xmlWriter, tn);
+            }
 
-          xmlWriter.Flush();
+            xmlWriter.WriteEndElement();    // Close root
+            xmlWriter.WriteEndDocument();   // Close doc
+
+            xmlWriter.Flush();
+            xmlWriter.Close();
+
+            // Cleared only after the file is closed. If an exception happens earlier, the changes
+            // stay marked as unsaved.
+            DataChanged = false;
+            m_lblProject.Text = m_sProjectName + " [v" + m_sFileVersion + " - " + m_sLastModified + "]";
+          }
+        }
+        finally
+        {
+          // Closed even when writing fails, so the file is not left open.
           xmlWriter.Close();
-
-          // Cleared only after the file is closed. If an exception happens earlier, the changes
-          // stay marked as unsaved.
-          DataChanged = false;
-          m_lblProject.Text = m_sProjectName + " [v" + m_sFileVersion + " - " + m_sLastModified + "]";
         }
       }
     }
@@ -1524,17 +1557,19 @@ namespace uk.org.elrara.todolistppc
     private void txtTimeEstimate_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       DataChanged = true;
     }
 
     /// <summary>
-    /// Each details box writes into the task of the selected node, so a node must be selected when
-    /// its text changes.
+    /// Each details box writes into the task of the selected node. With no node selected the text
+    /// changes nothing.
     /// </summary>
     private void m_tbxPriority_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       try
       {
@@ -1552,6 +1587,7 @@ namespace uk.org.elrara.todolistppc
     private void m_tbxPercentComplete_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       try
       {
@@ -1575,6 +1611,7 @@ namespace uk.org.elrara.todolistppc
     private void txtAllocatedTo_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       taskActual.AllocatedTo = txtAllocatedTo.Text;
       DataChanged = true;
@@ -1583,6 +1620,7 @@ namespace uk.org.elrara.todolistppc
     private void m_tbxStartDate_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       DataChanged = true;
     }
@@ -1590,6 +1628,7 @@ namespace uk.org.elrara.todolistppc
     private void m_tbxDueDate_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       DataChanged = true;
     }
@@ -1597,6 +1636,7 @@ namespace uk.org.elrara.todolistppc
     private void m_tbxCompletedDate_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       DataChanged = true;
     }
@@ -1604,6 +1644,7 @@ namespace uk.org.elrara.todolistppc
     private void txtNotes_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       taskActual.CommentsStr = txtNotes.Text;
       DataChanged = true;
@@ -1612,6 +1653,7 @@ namespace uk.org.elrara.todolistppc
     private void txtTitle_TextChanged(object sender, System.EventArgs e)
     {
       TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (task == null) return;
       CTask taskActual = task.Task;
       // The tree label follows the title as it is typed.
       taskActual.Title = txtTitle.Text;

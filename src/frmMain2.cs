@@ -78,6 +78,11 @@ namespace uk.org.elrara.todolistppc
 		private bool m_bLoadingData = false;
 		private bool m_bDataChanged = false;
 		private int m_iLevel;
+		/// <summary>
+		/// Tasks the view filter hides, each with its parent node (null at the top) in Tag, so that
+		/// a save still writes them.
+		/// </summary>
+		private ArrayList m_alHiddenNodes = new ArrayList();
 		private bool m_bNodeDataChanged = false;
 		private TodoListTreeNode m_SelectedNode = null;
 		private CTask m_selectedTask;
@@ -740,7 +745,7 @@ namespace uk.org.elrara.todolistppc
 		#region mnuToolsOpen_Click
 		/// <summary>
 		/// Offers to save pending edits, then lets the user pick a file to load. Answering No
-		/// discards them.
+		/// discards them once another file is loaded.
 		/// </summary>
 		private void mnuToolsOpen_Click(object sender, System.EventArgs e)
 		{
@@ -781,9 +786,6 @@ namespace uk.org.elrara.todolistppc
 				this.FillTree();
 				this.LoadingData = false;
 			}
-			// After opening or cancelling, the list counts as unchanged, even if the user declined
-			// to save.
-			this.DataChanged = false;
 		}
 		#endregion
 		#region mnuToolsClose_Click
@@ -795,6 +797,7 @@ namespace uk.org.elrara.todolistppc
 		{
 			frmMain2_Closing(sender, new CancelEventArgs());
 			m_tvTodoList.Nodes.Clear();
+			m_alHiddenNodes.Clear();
 			m_strFile = "";
 			m_tbxProjectName.Text = "";
 			SetPref("LastOpenedFile", m_strFile);
@@ -968,7 +971,9 @@ namespace uk.org.elrara.todolistppc
 				m_selectedTask = selectedNode.Task;
 
 				// Assigning these text boxes raises their TextChanged handlers, which write the
-				// values back to the task and set DataChanged.
+				// values back to the task and set DataChanged. Selecting is no edit, so the flag
+				// is put back below.
+				bool _bDataChanged = DataChanged;
 				if (m_selectedTask.Priority > 0)
 				{
 					m_tbxPriority.Text =  m_selectedTask.Priority.ToString();
@@ -1006,6 +1011,7 @@ namespace uk.org.elrara.todolistppc
 				m_tbxCompletedDate.Text = m_selectedTask.DoneDateStr;
 
 				txtNotes.Text = m_selectedTask.CommentsStr;
+				DataChanged = _bDataChanged;
 			}
 		}
 		#endregion
@@ -1099,6 +1105,8 @@ namespace uk.org.elrara.todolistppc
 		private void m_tbxCompletedDate_TextChanged(object sender, System.EventArgs e)
 		{
 			TodoListTreeNode selectedNode = m_tvTodoList.SelectedNode as TodoListTreeNode;
+			if (selectedNode == null)
+				return;
 			CTask _selectedTask = selectedNode.Task;
 
 			DataChanged = true;
@@ -1323,46 +1331,59 @@ namespace uk.org.elrara.todolistppc
 					System.IO.File.Move(m_strFile, m_strFile + ".bak");
 				}
 				XmlTextWriter _XmlWriter = new XmlTextWriter(m_strFile,System.Text.Encoding.UTF8);
-				_XmlWriter.Formatting=Formatting.Indented;
-				_XmlWriter.Indentation=0;
-				_XmlWriter.IndentChar=' ';
-				_XmlWriter.WriteStartDocument();
-
-				if (m_bEncrypt)
+				try
 				{
-				}
-				else
-				{
-					_XmlWriter.WriteStartElement("TODOLIST");
-					_XmlWriter.WriteAttributeString("","FILEFORMAT","",m_sFileFormat.ToString());
-					_XmlWriter.WriteAttributeString("","PROJECTNAME","",m_sProjectName);
-					_XmlWriter.WriteAttributeString("","NEXTUNIQUEID","",m_iNextUniqueID.ToString());
-					// The earliest due date is stored as an OLE Automation date number.
-					_XmlWriter.WriteAttributeString("","EARLIESTDUEDATE","",CommonFunctions.DateTimeToOleDate(m_dtEarliestDueDate).ToString());
+					_XmlWriter.Formatting=Formatting.Indented;
+					_XmlWriter.Indentation=0;
+					_XmlWriter.IndentChar=' ';
+					_XmlWriter.WriteStartDocument();
 
-					// FILEVERSION goes up by one on every written save: a file read as version 6
-					// is written as version 7. A non-numeric version throws here, after the backup
-					// has been made.
-					int iver = Convert.ToInt32(m_sFileVersion);
-					iver+=1;
-					m_sFileVersion = iver.ToString();
-					_XmlWriter.WriteAttributeString("","FILEVERSION","",m_sFileVersion);
-					m_sLastModified = DateTime.Now.ToString("yyyy-MM-dd");
-					_XmlWriter.WriteAttributeString("","LASTMODIFIED","",m_sLastModified);
-
-					// Only nodes currently in the tree are written. Tasks hidden by the Active or
-					// Complete filter are not part of m_tvTodoList.
-					foreach (TodoListTreeNode _node in m_tvTodoList.Nodes)
+					if (m_bEncrypt)
 					{
-						OutputNodes(_XmlWriter, _node);
 					}
-					_XmlWriter.WriteEndElement();
-					_XmlWriter.WriteEndDocument();
-					_XmlWriter.Flush();
-					_XmlWriter.Close();
-					DataChanged = false;
-					m_lblProject.Text = m_sProjectName + " [v" + m_sFileVersion + " - " + m_sLastModified  + "]";
+					else
+					{
+						_XmlWriter.WriteStartElement("TODOLIST");
+						_XmlWriter.WriteAttributeString("","FILEFORMAT","",m_sFileFormat.ToString());
+						_XmlWriter.WriteAttributeString("","PROJECTNAME","",m_sProjectName);
+						_XmlWriter.WriteAttributeString("","NEXTUNIQUEID","",m_iNextUniqueID.ToString());
+						// The earliest due date is stored as an OLE Automation date number.
+						_XmlWriter.WriteAttributeString("","EARLIESTDUEDATE","",CommonFunctions.DateTimeToOleDate(m_dtEarliestDueDate).ToString(System.Globalization.CultureInfo.InvariantCulture));
 
+						// FILEVERSION goes up by one on every written save: a file read as version 6
+						// is written as version 7. A non-numeric version throws here, after the backup
+						// has been made.
+						int iver = Convert.ToInt32(m_sFileVersion);
+						iver+=1;
+						m_sFileVersion = iver.ToString();
+						_XmlWriter.WriteAttributeString("","FILEVERSION","",m_sFileVersion);
+						m_sLastModified = DateTime.Now.ToString("yyyy-MM-dd");
+						_XmlWriter.WriteAttributeString("","LASTMODIFIED","",m_sLastModified);
+
+						// Tasks hidden by the Active or Complete filter are not part of m_tvTodoList.
+						// They are written from m_alHiddenNodes, after the shown tasks of their level.
+						foreach (TodoListTreeNode _node in m_tvTodoList.Nodes)
+						{
+							OutputNodes(_XmlWriter, _node);
+						}
+						foreach (TodoListTreeNode _node in m_alHiddenNodes)
+						{
+							if (_node.Tag == null)
+								OutputNodes(_XmlWriter, _node);
+						}
+						_XmlWriter.WriteEndElement();
+						_XmlWriter.WriteEndDocument();
+						_XmlWriter.Flush();
+						_XmlWriter.Close();
+						DataChanged = false;
+						m_lblProject.Text = m_sProjectName + " [v" + m_sFileVersion + " - " + m_sLastModified  + "]";
+
+					}
+				}
+				finally
+				{
+					// Closed even when writing fails, so the file is not left open.
+					_XmlWriter.Close();
 				}
 			}
 		}
@@ -1379,6 +1400,11 @@ namespace uk.org.elrara.todolistppc
 			foreach ( TodoListTreeNode childNode in pNode.Nodes)
 			{
 				OutputNodes(pXmlWriter,childNode);
+			}
+			foreach ( TodoListTreeNode childNode in m_alHiddenNodes)
+			{
+				if (childNode.Tag == pNode)
+					OutputNodes(pXmlWriter,childNode);
 			}
 			_task.endWriteToXml(pXmlWriter);
 		}
@@ -1431,6 +1457,8 @@ namespace uk.org.elrara.todolistppc
 			}
 			if (_result == DialogResult.Yes)
 			{
+				// Filling the project name box is no edit.
+				LoadingData = true;
 				try
 				{
 					XmlDocument _xmlDoc = new XmlDocument();
@@ -1440,6 +1468,7 @@ namespace uk.org.elrara.todolistppc
 					_xmlDoc.Load(this.m_strFile);
 					m_tvTodoList.BeginUpdate();
 					m_tvTodoList.Nodes.Clear();
+					m_alHiddenNodes.Clear();
 					if (_xmlDoc.GetElementsByTagName("TODOLIST").Count > 0)
 					{
 						XmlNode _xmlNode = _xmlDoc.GetElementsByTagName("TODOLIST").Item(0);
@@ -1451,7 +1480,7 @@ namespace uk.org.elrara.todolistppc
 						m_iNextUniqueID = Convert.ToInt16(_xmlNode.Attributes.GetNamedItem("NEXTUNIQUEID").InnerText);
 						try
 						{
-							m_dtEarliestDueDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(_xmlNode.Attributes.GetNamedItem("EARLIESTDUEDATE").InnerText));
+							m_dtEarliestDueDate = CommonFunctions.OleDateToDateTime(Convert.ToDouble(_xmlNode.Attributes.GetNamedItem("EARLIESTDUEDATE").InnerText, System.Globalization.CultureInfo.InvariantCulture));
 						}
 						catch
 						{}
@@ -1491,7 +1520,6 @@ namespace uk.org.elrara.todolistppc
 						}
 					}
 					m_tvTodoList.Font = this.m_Font;
-					m_tvTodoList.EndUpdate();
 				}
 				catch (Exception)
 				{
@@ -1505,6 +1533,9 @@ namespace uk.org.elrara.todolistppc
 					m_tvTodoList.Nodes.Add(_treeNode);
 					_treeNode.Expand();
 				}
+				// Also after a failed load, so that the tree is drawn again.
+				m_tvTodoList.EndUpdate();
+				LoadingData = false;
 			}
 			// Now set all the node checks...
 			foreach (TodoListTreeNode _setnode in this.m_tvTodoList.Nodes)
@@ -1568,8 +1599,8 @@ namespace uk.org.elrara.todolistppc
 				tnNode.Checked=_task.Complete;
 				// Filter by m_iLevel: 0 shows all tasks, 1 shows incomplete tasks, 2 shows
 				// complete tasks. A task that fails the filter is still kept when it has visible
-				// children, so matching subtasks are never orphaned. A hidden node's whole subtree
-				// is dropped.
+				// children, so matching subtasks are never orphaned. A hidden node and its subtree
+				// are kept aside in m_alHiddenNodes.
 				if (m_iLevel == 0 ||
 					(m_iLevel == 1 && ! _task.Complete) ||
 					(m_iLevel == 1 && _task.Complete && tnNode.GetNodeCount(false) > 0) ||
@@ -1584,6 +1615,11 @@ namespace uk.org.elrara.todolistppc
 					{
 						tnParent.Nodes.Add(tnNode);
 					}
+				}
+				else
+				{
+					tnNode.Tag = tnParent;
+					m_alHiddenNodes.Add(tnNode);
 				}
 			}
 			else if( xndTask.Name.ToUpper() == "COMMENTS" )

@@ -90,34 +90,6 @@ namespace ToDoListPPC.Tests
 		}
 
 		[Fact]
-		public void ContextMenuAddsAChildAndDeletesASubtaskWithItsChildren()
-		{
-			Menu.MenuItemCollection items = m_tree.ContextMenu.MenuItems;
-			Assert.Equal(new[] { "Details", "Refresh", "New Child", "Delete" }, items.Cast<MenuItem>().Select(m => m.Text));
-
-			m_tree.SelectedNode = m_tree.Nodes[1];
-			items[2].PerformClick();
-			Assert.Equal("New Task", m_tree.Nodes[1].Nodes[0].Text);
-			Assert.Equal(6, Task(m_tree.Nodes[1].Nodes[0]).TaskId);
-
-			m_tree.SelectedNode = m_tree.Nodes[0].Nodes[1];
-			items[3].PerformClick();
-			Assert.Equal(new[] { "Buy paint" }, Titles(m_tree.Nodes[0].Nodes));
-			Assert.Equal(2, m_tree.Nodes.Count);
-		}
-
-		[Fact]
-		public void NewChildAndDeleteWithNothingSelectedChangeNothing()
-		{
-			m_tree.SelectedNode = null;
-			m_tree.ContextMenu.MenuItems[2].PerformClick();
-			m_tree.ContextMenu.MenuItems[3].PerformClick();
-			Assert.Equal(2, m_tree.Nodes.Count);
-			Assert.Equal(2, m_tree.Nodes[0].Nodes.Count);
-			Assert.Empty(m_tree.Nodes[1].Nodes);
-		}
-
-		[Fact]
 		public void SaveWritesTheTreeNestedAndKeepsABackup()
 		{
 			Get<TextBox>("m_tbxProjectName").Text = "Work";

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using uk.org.elrara.todolistppc;
 using Xunit;
@@ -40,7 +42,8 @@ namespace ToDoListPPC.Tests
 				{ "TEXTWEBCOLOR", "#00FF00" }, { "WEBCOLOR", "#FF0000" }, { "PRIORITYCOLOR", "16711680" },
 				{ "PRIORITYWEBCOLOR", "#0000FF" }, { "PERCENTDONE", "40" }, { "PRIORITY", "7" }, { "PERSON", "Sam" },
 				{ "CATEGORY", "Garden" }, { "STATUS", "doing" }, { "POS", "3" }, { "RISK", "2" }, { "VERSION", "1.1" },
-				{ "COMMENTS", "two coats" }, { "DUEDATE", "36526" } };
+				{ "COMMENTS", "two coats" }, { "DUEDATE", "36526" }, { "CREATEDBY", "Jo" }, { "PERSON1", "Kim" },
+				{ "TIMEESPENTUNITS", "D" }, { "TIMEESTUNITS", "W" } };
 			string xml = "<TASK";
 			for (int i = 0; i < attributes.GetLength(0); i++)
 				xml += " " + attributes[i, 0] + "=\"" + attributes[i, 1] + "\"";
@@ -79,16 +82,36 @@ namespace ToDoListPPC.Tests
 		}
 
 		[Fact]
-		public void TaskWithoutTitleStopsReadingThere()
+		public void TaskWithoutTitleIsStillRead()
 		{
 			CTask task = Read("<TASK ID=\"7\" PRIORITY=\"2\" PERCENTDONE=\"100\"/>");
 			Assert.Equal(7, task.TaskId);
-			Assert.Equal(5, task.Priority);
-			Assert.False(task.Complete);
+			Assert.Equal(2, task.Priority);
+			Assert.True(task.Complete);
 		}
 
 		[Fact]
-		public void DatesLeftUnsetAreNotWritten()
+		public void FractionsAreReadAndWrittenWithAPointInAnyCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				CTask task = Read("<TASK TITLE=\"t\" STARTDATE=\"36526.5\" TIMESPENT=\"1.5\" TIMEESTIMATE=\"2.5\"/>");
+				Assert.Equal(new DateTime(2000, 1, 1, 12, 0, 0), task.StartDate);
+				XmlElement written = Write(task);
+				Assert.Equal("36526.5", written.GetAttribute("STARTDATE"));
+				Assert.Equal("1.5", written.GetAttribute("TIMESPENT"));
+				Assert.Equal("2.5", written.GetAttribute("TIMEESTIMATE"));
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void ValuesLeftUnsetAreNotWrittenOrWrittenAsNone()
 		{
 			CTask task = new CTask();
 			task.Title = "t";
@@ -98,15 +121,18 @@ namespace ToDoListPPC.Tests
 			Assert.False(written.HasAttribute("STARTDATE"));
 			Assert.False(written.HasAttribute("DONEDATE"));
 			Assert.False(written.HasAttribute("CREATIONDATE"));
+			Assert.Equal("0", written.GetAttribute("TIMESPENT"));
 		}
 
 		[Fact]
-		public void OleDatesConvertBothWays()
+		public void DatesConvertBothWays()
 		{
 			Assert.Equal(36526, CommonFunctions.DateTimeToOleDate(new DateTime(2000, 1, 1)));
 			Assert.Equal(new DateTime(2000, 1, 1, 12, 0, 0), CommonFunctions.OleDateToDateTime(36526.5));
 			Assert.Equal(new DateTime(1899, 12, 29, 6, 0, 0), CommonFunctions.OleDateToDateTime(-1.25));
 			Assert.Equal(-1.25, CommonFunctions.DateTimeToOleDate(new DateTime(1899, 12, 29, 6, 0, 0)));
+			Assert.Equal("2451544.5", CommonFunctions.GregorianToJulian(new DateTime(2000, 1, 1)));
+			Assert.Equal(new DateTime(2000, 2, 29), CommonFunctions.JulianToGregorian(double.Parse(CommonFunctions.GregorianToJulian(new DateTime(2000, 2, 29)))));
 		}
 	}
 }

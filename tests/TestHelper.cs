@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using uk.org.elrara.common;
@@ -50,14 +52,45 @@ namespace ToDoListPPC.Tests
 		/// </summary>
 		public static frmMain2 Start(params string[] prefs)
 		{
+			return (frmMain2)Start(typeof(frmMain2), prefs);
+		}
+
+		/// <summary>
+		/// Starts frmMain2 or the earlier frmMain in the same way.
+		/// </summary>
+		public static Form Start(Type formType, params string[] prefs)
+		{
 			File.Delete(Path.Combine(CommonFunctions.GetApplicationPath(), "Preferences.xml"));
 			PreferencesXml preferences = new PreferencesXml();
 			for (int i = 0; i < prefs.Length; i += 2)
 				preferences.setPreference(prefs[i], prefs[i + 1]);
 			preferences.writeToFile();
-			frmMain2 form = new frmMain2();
+			Form form = (Form)Activator.CreateInstance(formType);
 			form.Show();
 			return form;
+		}
+
+		/// <summary>
+		/// Runs the action while closing every dialog it opens, as a user cancelling it would.
+		/// </summary>
+		public static void CancelDialogs(Action action)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+					dialog.Close();
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -65,8 +98,7 @@ namespace ToDoListPPC.Tests
 		/// </summary>
 		public static void Close(Form form)
 		{
-			if (form is frmMain2)
-				Set(form, "m_bDataChanged", false);
+			Set(form, "m_bDataChanged", false);
 			form.Close();
 			form.Dispose();
 		}
