@@ -1265,10 +1265,8 @@ namespace uk.org.elrara.todolistppc
 			m_strFile = GetPref("LastOpenedFile");
 			if (System.IO.File.Exists(m_strFile))
 			{
-				LoadingData = true;
 				DataChanged = false;
 				FillTree();
-				LoadingData = false;
 			}
 		}
 		#endregion
