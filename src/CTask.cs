@@ -327,12 +327,9 @@ namespace uk.org.elrara.todolistppc
 		/// </summary>
 		private string FormatDateString(string strDate)
 		{
-			string s;
-			
 			try
 			{
-				s = Convert.ToDateTime(strDate).ToString("MM/dd/yyyy");
-				return(s);
+				return(Convert.ToDateTime(strDate).ToString("MM/dd/yyyy"));
 			}
 			catch
 			{

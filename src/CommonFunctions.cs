@@ -21,16 +21,12 @@ namespace uk.org.elrara.todolistppc
 
         public static string GetApplicationPath()
         {
-            string strPath = null;
-            strPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
-            return strPath;
+            return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         }
 
         public string GetMyDocumentsPath()
         {
-            string strPath = null;
-            strPath = "\\My Documents";
-            return strPath;
+            return "\\My Documents";
         }
 
         private static Regex _isNumber = new Regex(@"^\d+$");
@@ -57,12 +53,9 @@ namespace uk.org.elrara.todolistppc
                 return "";
             }
 
-            string strOut;
-
-            strOut = strIn.Replace("'", "''");
             // Double quotes become two single quotes, not an escaped double quote, so the text
             // changes.
-            return (strOut.Replace("\"", "''"));
+            return (strIn.Replace("'", "''").Replace("\"", "''"));
         }
 
         // only allow integer or decimal input from the user
@@ -114,7 +107,7 @@ namespace uk.org.elrara.todolistppc
         {
 	        double Z = Math.Floor(JD + 0.5);
 	        double W = Math.Floor((Z - 1867216.25) / 36524.25);
-	        double X = Math.Floor(W / (double)4);
+	        double X = Math.Floor(W / 4);
 	        double A = Math.Floor(Z + 1 + W - X);
 	        double B = Math.Floor(A + 1524);
 	        double C = Math.Floor((B - 122.1)/365.25);
@@ -145,7 +138,7 @@ namespace uk.org.elrara.todolistppc
 
 	        // Convert.ToInt16 rounds rather than truncates, so a fractional day from a non-half
 	        // Julian value can roll DD up.
-	        return (new DateTime((int)Convert.ToInt16(YYYY), (int)Convert.ToInt16(MM), (int)Convert.ToInt16(DD)));
+	        return (new DateTime(Convert.ToInt16(YYYY), Convert.ToInt16(MM), Convert.ToInt16(DD)));
         }
 
         // Convert .OLE to .NET
@@ -168,7 +161,7 @@ namespace uk.org.elrara.todolistppc
 	        {
 		        // Negative OLE dates carry the time of day as a positive fraction, so the time
 		        // part is reflected forward within the day.
-		        ms -= getReminder(ms, 86400000L) * 2;
+		        ms -= getRemainder(ms, 86400000L) * 2;
 	        }
 	        // Shifts the count from the OLE epoch to the DateTime epoch in milliseconds; the check
 	        // below rejects results beyond the DateTime range.
@@ -187,7 +180,7 @@ namespace uk.org.elrara.todolistppc
         public static double DateTimeToOleDate(DateTime date)
         {
 	        long dateticks = date.Ticks;
-	        long remindticks;
+	        long remainder;
 	        long milliseconds;
 
 	        if (0 == dateticks)
@@ -210,26 +203,24 @@ namespace uk.org.elrara.todolistppc
 	        milliseconds = (dateticks-599264352000000000L) / 10000L;
 	        if (milliseconds < 0)
 	        {
-		        remindticks = getReminder(milliseconds, 86400000L);
-		        if (0 != remindticks)
+		        remainder = getRemainder(milliseconds, 86400000L);
+		        if (0 != remainder)
 		        {
 			        // Undoes the reflection done in OleDateToDateTime so that negative dates
 			        // round-trip.
-			        milliseconds -= (86400000L + remindticks) * 2;
+			        milliseconds -= (86400000L + remainder) * 2;
 		        }
 	        }
 
-	        return (double)(milliseconds)/(double)(86400000L);
+	        return (double)milliseconds / 86400000L;
         }
 
         /// <summary>
         /// Keeps the sign of value1, as C# % does; for example -5 and 3 give -2.
         /// </summary>
-        private static long getReminder(long value1, long value2) 
+        private static long getRemainder(long value1, long value2) 
         {
-	        long dResult = value1 - value2 * (value1 / value2);
-
-	        return dResult;
+	        return value1 - value2 * (value1 / value2);
         }
         #endregion
 
