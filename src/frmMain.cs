@@ -972,9 +972,7 @@ namespace uk.org.elrara.todolistppc
         if (tnParent != null)
         {
           // Add comments to selected node
-          CTask task = tnParent.Task;
-          task.CommentsStr = xndTask.InnerText;
-          tnParent.Task = task;
+          tnParent.Task.CommentsStr = xndTask.InnerText;
         }
       }
     }
@@ -1329,8 +1327,8 @@ namespace uk.org.elrara.todolistppc
     /// </summary>
     private void m_mnuCntxtNewChild_Click(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       CTask newTask = new CTask();
       // Post-increment: the task takes the current id, and the counter moves on for the next task.
       newTask.TaskId = m_iNextUniqueID++;
@@ -1339,15 +1337,15 @@ namespace uk.org.elrara.todolistppc
       tnNewTask.Task = newTask;
       tnNewTask.TaskId = newTask.TaskId;
       DataChanged = true;
-      task.Nodes.Add(tnNewTask);
+      tnSelected.Nodes.Add(tnNewTask);
     }
 
     private void m_mnuCntxtDelete_Click(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       // Removes the node from its parent, at any level of the tree.
-      task.Remove();
+      tnSelected.Remove();
       DataChanged = true;
     }
 
@@ -1556,9 +1554,8 @@ namespace uk.org.elrara.todolistppc
 
     private void txtTimeEstimate_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       DataChanged = true;
     }
 
@@ -1568,14 +1565,14 @@ namespace uk.org.elrara.todolistppc
     /// </summary>
     private void m_tbxPriority_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
+      CTask task = tnSelected.Task;
       try
       {
         // Text that is empty or not a number throws here. The previous priority is then kept, but
         // the change is still marked.
-        taskActual.Priority = Convert.ToInt16(m_tbxPriority.Text);
+        task.Priority = Convert.ToInt16(m_tbxPriority.Text);
       }
       catch
       {
@@ -1586,13 +1583,13 @@ namespace uk.org.elrara.todolistppc
 
     private void m_tbxPercentComplete_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
+      CTask task = tnSelected.Task;
       try
       {
         // Same parsing rule as priority. For example, clearing the box keeps the last percentage.
-        taskActual.PercentComplete = Convert.ToInt16(m_tbxPercentComplete.Text);
+        task.PercentComplete = Convert.ToInt16(m_tbxPercentComplete.Text);
       }
       catch
       {
@@ -1600,64 +1597,61 @@ namespace uk.org.elrara.todolistppc
       }
       // Switches the node to the complete image. Lowering the percentage again does not switch it
       // back.
-      if (taskActual.Complete)
+      if (task.Complete)
       {
-        task.ImageIndex = 1;
-        task.SelectedImageIndex = 1;
+        tnSelected.ImageIndex = 1;
+        tnSelected.SelectedImageIndex = 1;
       }
       DataChanged = true;
     }
 
     private void txtAllocatedTo_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
-      taskActual.AllocatedTo = txtAllocatedTo.Text;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
+      CTask task = tnSelected.Task;
+      task.AllocatedTo = txtAllocatedTo.Text;
       DataChanged = true;
     }
 
     private void m_tbxStartDate_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       DataChanged = true;
     }
 
     private void m_tbxDueDate_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       DataChanged = true;
     }
 
     private void m_tbxCompletedDate_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
       DataChanged = true;
     }
 
     private void txtNotes_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
-      taskActual.CommentsStr = txtNotes.Text;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
+      CTask task = tnSelected.Task;
+      task.CommentsStr = txtNotes.Text;
       DataChanged = true;
     }
 
     private void txtTitle_TextChanged(object sender, System.EventArgs e)
     {
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
-      if (task == null) return;
-      CTask taskActual = task.Task;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      if (tnSelected == null) return;
+      CTask task = tnSelected.Task;
       // The tree label follows the title as it is typed.
-      taskActual.Title = txtTitle.Text;
-      task.Text = taskActual.Title;
+      task.Title = txtTitle.Text;
+      tnSelected.Text = task.Title;
       DataChanged = true;
     }
 
@@ -1702,10 +1696,10 @@ namespace uk.org.elrara.todolistppc
 
       // If the task is being updated in another tab with details at the same time.
       // Update the data set so that the latest data is saved.
-      TodoListTreeNode task = m_tvTodoList.SelectedNode as TodoListTreeNode;
+      TodoListTreeNode tnSelected = m_tvTodoList.SelectedNode as TodoListTreeNode;
       // If the checked node is the one shown in the details, the percentage box is refreshed to
       // match the task.
-      if (task != null && task.TaskId == tn.TaskId)
+      if (tnSelected != null && tnSelected.TaskId == tn.TaskId)
       {
         if (tn.Task.PercentComplete > 0)
         {
