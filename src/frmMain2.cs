@@ -96,7 +96,7 @@ namespace uk.org.elrara.todolistppc
 		private string m_sFileFormat = "6";
 		private string m_sProjectName = null;
 		private System.DateTime m_dtEarliestDueDate;
-        private short m_iNextUniqueID = (short)-1;
+        private short m_iNextUniqueID = -1;
         private string m_sFileVersion = "1";
 		private string m_sLastModified = null;
 		private string m_sLastSortBy = null;
@@ -1107,7 +1107,6 @@ namespace uk.org.elrara.todolistppc
 			TodoListTreeNode selectedNode = m_tvTodoList.SelectedNode as TodoListTreeNode;
 			if (selectedNode == null)
 				return;
-			CTask _selectedTask = selectedNode.Task;
 
 			DataChanged = true;
 		}
@@ -1342,7 +1341,7 @@ namespace uk.org.elrara.todolistppc
 					else
 					{
 						_XmlWriter.WriteStartElement("TODOLIST");
-						_XmlWriter.WriteAttributeString("","FILEFORMAT","",m_sFileFormat.ToString());
+						_XmlWriter.WriteAttributeString("","FILEFORMAT","",m_sFileFormat);
 						_XmlWriter.WriteAttributeString("","PROJECTNAME","",m_sProjectName);
 						_XmlWriter.WriteAttributeString("","NEXTUNIQUEID","",m_iNextUniqueID.ToString());
 						// The earliest due date is stored as an OLE Automation date number.
@@ -1625,9 +1624,7 @@ namespace uk.org.elrara.todolistppc
 				// Top-level COMMENTS elements have no owning task and are ignored.
 				if (tnParent != null)
 				{
-					CTask _task = tnParent.Task;
-					_task.CommentsStr=xndTask.InnerText;
-					tnParent.Task = _task;
+					tnParent.Task.CommentsStr=xndTask.InnerText;
 				}
 			}  
 		}
